@@ -1,7 +1,7 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using R_6.solteLix;
+using solteLix;
 
 namespace R_6
 {

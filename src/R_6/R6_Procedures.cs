@@ -1,3 +1,4 @@
+using QRCoder;
 using solteLix;
 using System;
 using System.CodeDom.Compiler;

@@ -1,3 +1,4 @@
+using RptBuild;
 using solteLix;
 
 using System.Drawing;
