@@ -1,11 +1,13 @@
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
+using R_6;
 using solteLix;
 using Xunit;
 
 namespace R6.Tests
 {
+    [Collection("Designer")]
     public class ControlLibraryTests
     {
         [Fact]
@@ -28,31 +30,26 @@ namespace R6.Tests
             Assert.Equal(4, ((TextBox)dialog.form_panel.Controls["size_input"]).MaxLength);
         }
 
+        /// <summary>
+        /// The designer's page tabs: its handlers select the page and delete it after asking.
+        /// </summary>
         [Fact]
         public void TabControlAddsSelectsAndDeletesTabsAndCallsItsHandlers()
         {
-            Form form = new Form();
-            ConextTabControl tabs = new ConextTabControl { tabCloseFlag = true };
-            List<string> selected = new List<string>();
-            tabs.AddItem("页 1");
-            tabs.Put(form, new Size(600, 400), new Point(0, 0), (s, e) => selected.Add(((Control)s).Text), (s, e) => { }, (s, e) => { });
-            tabs.AddControl(0, new Panel());
-
-            tabs.NewItem("页 2");
-            tabs.NewItem("页 3");
+            Ui.NewReport();
+            ConextTabControl tabs = R6_Initialize.conextTab;
+            Ui.Click(R6_PageListManage.info.Controls["PAGE_NEW"]);
+            Ui.Click(R6_PageListManage.info.Controls["PAGE_NEW"]);
             Assert.Equal(3, tabs.getQuantity());
             Assert.Equal(2, tabs.selectIndex);
 
             tabs.setSelect(0);
-            Assert.Equal(0, tabs.selectIndex);
-            Assert.Equal(new[] { "页 2", "页 3", "页 1" }, selected);
+            Assert.Equal(0, Definition.Pcurrent);
 
-            tabs.DeleteItem(1);
+            Ui.AnswerNextDialog("[ 是 ]");
+            Ui.Click(Ui.Find(R6_Initialize.Form_Design, c => c.Name == "Item_1" && c.Parent.Name == "Title").Controls[0]);
             Assert.Equal(2, tabs.getQuantity());
-            tabs.DeleteItem(0);
-            tabs.DeleteItem(0);
-            Assert.Equal(1, tabs.getQuantity());
-            tabs.TabControl_Return();
+            Assert.Equal(2, Definition.Pages.Count);
         }
     }
 }

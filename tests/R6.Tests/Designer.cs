@@ -64,23 +64,30 @@ namespace R6.Tests
         }
 
         /// <summary>
-        /// Clicks the button with this text in the next dialog that opens.
+        /// Runs act on the next modal dialog that opens, once it is shown.
         /// </summary>
-        public static void AnswerNextDialog(string text)
+        public static void OnNextDialog(Action<Form> act)
         {
             Timer timer = new Timer { Interval = 50 };
             timer.Tick += (s, e) =>
             {
                 foreach (Form form in Application.OpenForms)
                 {
-                    Control button = form.Visible ? Find(form, c => c.Text == text) : null;
-                    if (button == null) continue;
+                    if (!form.Visible || !form.Modal) continue;
                     timer.Stop();
-                    Click(button);
+                    act(form);
                     return;
                 }
             };
             timer.Start();
+        }
+
+        /// <summary>
+        /// Clicks the button with this text in the next dialog that opens.
+        /// </summary>
+        public static void AnswerNextDialog(string text)
+        {
+            OnNextDialog(form => Click(Find(form, c => c.Text == text)));
         }
 
         /// <summary>
