@@ -105,6 +105,7 @@ namespace R_6
                     TooltipTool.ShowTooltip(conextTextBtn.label, ToolTips_Test, "在 \"选择报表\" 中选择报表文件！", 2500);
                     return;
                 }
+                Check = null;
                 try
                 {
                     if (!Definition.Socket_Flag)
@@ -124,7 +125,6 @@ namespace R_6
                     TooltipTool.ShowTooltip(conextTextBtn.label, ToolTips_Test, "链接错误，检查服务端状态或地址、密钥是否正确！", 2500);
                     return;
                 }
-                Check = null;
                 while (true)
                 {
                     if (!string.IsNullOrEmpty(Check)) { break; }
@@ -217,6 +217,7 @@ namespace R_6
                     TooltipTool.ShowTooltip(conextTextBtn.label, ToolTips_Test, "链接错误，必须输入链接地址和连接密钥！", 70, -30, 2500);
                     return;
                 }
+                Check = null;
                 try
                 {
                     if (!Definition.Socket_Flag)
@@ -236,7 +237,6 @@ namespace R_6
                     TooltipTool.ShowTooltip(conextTextBtn.label, ToolTips_Test, "链接错误，检查服务端状态或地址、密钥是否正确！", 70, -30, 2500);
                     return;
                 }
-                Check = null;
                 while (true)
                 {
                     if (!string.IsNullOrEmpty(Check)) { break; }
@@ -266,6 +266,7 @@ namespace R_6
                 TooltipTool.ShowTooltip(conextTextBtn.label, ToolTips_Test, "链接错误，必须输入链接地址和连接密钥！", 250, -45, 2500);
                 return;
             }
+            Check = null;
             try
             {
                 if (!Definition.Socket_Flag)
@@ -285,7 +286,6 @@ namespace R_6
                 TooltipTool.ShowTooltip(conextTextBtn.label, ToolTips_Test, "链接错误，检查服务端状态或地址、密钥是否正确！", 250, -45, 2500);
                 return;
             }
-            Check = null;
             while (true)
             {
                 if (!string.IsNullOrEmpty(Check)) { break; }

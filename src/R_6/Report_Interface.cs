@@ -856,10 +856,10 @@ namespace R_6
             try
             {
                 // The handshake text, the separator and the key are encrypted before sending.
-                R6_Socketcs.Ws_Client.Send(StringEncrypt.Encrypt("USER_CONNECTION." + Definition.Separator + key));
-                // Check is cleared after the send, and the loop blocks the calling thread until
+                // Check is cleared before the send, and the loop blocks the calling thread until
                 // the receiving side stores a non-empty reply in it.
                 R6_Socketcs.Check = null;
+                R6_Socketcs.Ws_Client.Send(StringEncrypt.Encrypt("USER_CONNECTION." + Definition.Separator + key));
                 while (true)
                 {
                     if (!string.IsNullOrEmpty(R6_Socketcs.Check)) break;

@@ -96,8 +96,22 @@ namespace R6.Tests
         public static void NewReport()
         {
             Definition.ReportChange_Flag = false;
-            R6_Opertion.New_Report();
+            ToolBar(R6_Initialize.choose_Num, "FILE_NEW");
             Definition.Select_Elements = ControlType.Coltrol_Null;
+        }
+
+        /// <summary>
+        /// Waits, pumping messages, until done() holds; fails after ten seconds.
+        /// </summary>
+        public static void WaitFor(Func<bool> done)
+        {
+            DateTime end = DateTime.Now.AddSeconds(10);
+            while (!done())
+            {
+                Assert.True(DateTime.Now < end, "timed out");
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(10);
+            }
         }
 
         public static void PlaceElement(ControlType type, int x, int y)
