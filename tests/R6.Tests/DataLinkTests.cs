@@ -88,6 +88,19 @@ namespace R6.Tests
 
             Ui.PlaceElement(ControlType.Control_Field, 10, 200);
             Ui.PlaceElement(ControlType.Coltrol_Calculate, 200, 200);
+            Ui.OnNextDialog(form =>
+            {
+                Ui.Click(Ui.Find(form, c => c.Text == "最大值"));
+                Ui.Raise(Ui.Find(form, c => c.Text == "◥" && (int)c.Tag == 0), "OnMouseClick", new MouseEventArgs(MouseButtons.Left, 1, 1, 1, 0));
+                R6_InitializeAuxMenu.DataField_Menu.Items.Cast<ToolStripItem>().First(i => i.Text.StartsWith("price")).PerformClick();
+                R6_InitializeAuxMenu.DataField_Menu.Close();
+                Ui.Click(Ui.Find(form, c => c.Text == "[      确定 ]"));
+            });
+            Control content = Ui.Find(R6_ControlValueBox.Controls_Set[7], c => c.Text == "◥" && (int)c.Tag == 4);
+            Ui.Raise(content, "OnMouseClick", new MouseEventArgs(MouseButtons.Left, 1, 1, 1, 0));
+            Assert.Equal(3, Ui.Page.PageElements[1].Field_Constraint);
+            Assert.Equal("price", Ui.Page.PageElements[1].Field_Statistical);
+            Assert.Equal("[MAX\"price\"]", R6_ControlValueBox.Controls_Set[7].Controls["fontInput_3"].Text);
             string file = Path.Combine(Path.GetTempPath(), Definition.Get_Guid() + ".rpt");
             R6_Serializer.Save_Serializer(file);
             Assert.DoesNotContain("<Link_Pasword>" + Password + "<", File.ReadAllText(file));

@@ -107,6 +107,21 @@ namespace R6.Tests
         }
 
         [Fact]
+        public void ColourBoxSetsTheBackgroundFromThePalette()
+        {
+            Ui.NewReport();
+            Ui.PlaceElement(ControlType.Control_TextBox, 100, 200);
+            Ui.OnNextDialog(form =>
+            {
+                Ui.Click(Ui.Find(form, c => c.Text == "背景色"));
+                Ui.Click(Ui.Find(form, c => c.Location == new Point(20, 225) && c.Size == new Size(16, 16)));
+                Ui.Click(Ui.Find(form, c => c.Text == "[      应用 ]"));
+            });
+            Ui.ToolBar(2, "DESIGN_SETCOLOR");
+            Assert.Equal(Color.Red.ToArgb(), Ui.Page.PageElements[0].Field_BackColor.ToArgb());
+        }
+
+        [Fact]
         public void TextEffectAndBatchSizeApplyToTheElements()
         {
             Ui.NewReport();
