@@ -674,24 +674,24 @@ namespace R_6
 
             if (e.Alt && e.KeyCode == Keys.U)//上移一层
             {
-                if (R6_ToolBar.menu_Item[2].menuEnable[18]) R6_Opertion.Swap_Before();
+                if (R6_ToolBar.menu_Item[2].menuEnable[17]) R6_Opertion.Swap_Before();
                 return;
             }
             if (e.Alt && e.KeyCode == Keys.T)//置顶
             {
-                if (R6_ToolBar.menu_Item[2].menuEnable[19]) R6_Opertion.Swap_Top();
+                if (R6_ToolBar.menu_Item[2].menuEnable[18]) R6_Opertion.Swap_Top();
                 return;
             }
 
             if (e.Alt && e.KeyCode == Keys.B)//下移一层
             {
-                if (R6_ToolBar.menu_Item[2].menuEnable[20]) R6_Opertion.Swap_Last();
+                if (R6_ToolBar.menu_Item[2].menuEnable[19]) R6_Opertion.Swap_Last();
                 return;
             }
 
             if (e.Alt && e.KeyCode == Keys.L)//底层
             {
-                if (R6_ToolBar.menu_Item[2].menuEnable[21]) R6_Opertion.Swap_Next();
+                if (R6_ToolBar.menu_Item[2].menuEnable[20]) R6_Opertion.Swap_Next();
                 return;
             }
 

@@ -104,6 +104,21 @@ namespace R6.Tests
         }
 
         [Fact]
+        public void KeysMoveResizeAndBringTheSelectedElementToTheTop()
+        {
+            Ui.NewReport();
+            Ui.PlaceElement(ControlType.Control_TextBox, 100, 200);
+            Ui.PlaceElement(ControlType.Control_Shap, 300, 200);
+            Form form = R6_Initialize.Form_Design;
+            Ui.Raise(form, "OnKeyDown", new KeyEventArgs(Keys.Control | Keys.Right));
+            Ui.Raise(form, "OnKeyDown", new KeyEventArgs(Keys.Shift | Keys.Down));
+            Assert.Equal(new Rectangle(301, 200, 50, 51), Ui.Page.PageElements[1].Region);
+
+            Ui.Raise(form, "OnKeyDown", new KeyEventArgs(Keys.Alt | Keys.T));
+            Assert.Equal(ControlType.Control_Shap, Ui.Page.PageElements[0].ControlType);
+        }
+
+        [Fact]
         public void BandEdgeDragResizesTheBandButNotOverItsNeighbourOrItsElements()
         {
             Ui.NewReport();
