@@ -492,7 +492,7 @@ namespace R_6
                     }
                     break;
                 case 2:  //关闭
-                    Close_System();
+                    Form_Design.Close();
                     break;
             }
         }

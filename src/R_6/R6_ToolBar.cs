@@ -514,6 +514,9 @@ namespace R_6
                         }
                     }
                     break;
+                case "FILE_EXIT"://退出
+                    R6_Initialize.Form_Design.Close();
+                    return;
                 case "ABOUT"://关于系统
                     // ABOUT passes 1 to R6_Initialize.Initialize.
                     R6_Initialize.Initialize(1);
