@@ -456,8 +456,6 @@ namespace R_6
 
             else if (Definition.Pages[Definition.Pcurrent].Link_Set.Link_Type == LinkType.MySQL) CheckBoxs[4].Set(true);
 
-            else if (Definition.Pages[Definition.Pcurrent].Link_Set.Link_Type == LinkType.MySQL) CheckBoxs[4].Set(true);
-
             new ConextSpear().Put(Form_SetDataLink.form_panel, 340, new Point(5, 80), Direction.Landscape, "");
 
             PictureBoxEx pic1 = new PictureBoxEx()
