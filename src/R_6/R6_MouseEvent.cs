@@ -87,9 +87,7 @@ namespace R_6
             Rectangle r = element.Region;
             if (mode == DragMode.Move)
             {
-                int x = Math.Max(0, Math.Min(e.X - offset.X, bandRegion.Width - r.Width));
-                int y = Math.Max(bandRegion.Top + 20, Math.Min(e.Y - offset.Y, bandRegion.Bottom - 20 - r.Height));
-                element.Region = new Rectangle(x, y, r.Width, r.Height);
+                element.Region = InBand(bandRegion, new Point(e.X - offset.X, e.Y - offset.Y), r.Size);
             }
             else
             {
@@ -128,6 +126,17 @@ namespace R_6
             return -1;
         }
 
+        /// <summary>
+        /// An element of this size at p, moved as little as needed to lie inside the band and
+        /// 20 px clear of its top and bottom edges.
+        /// </summary>
+        private static Rectangle InBand(Rectangle band, Point p, Size size)
+        {
+            return new Rectangle(
+                Math.Max(0, Math.Min(p.X, band.Width - size.Width)),
+                Math.Max(band.Top + 20, Math.Min(p.Y, band.Bottom - 20 - size.Height)), size.Width, size.Height);
+        }
+
         private static bool Grip(Rectangle region, Point p)
         {
             return region.Contains(p) && region.Right - p.X <= 8 && region.Bottom - p.Y <= 8;
@@ -161,9 +170,7 @@ namespace R_6
                 Id = DateTime.Now.ToString() + " " + Definition.Get_Guid(),
                 Band = band,
                 ControlType = type,
-                Region = new Rectangle(
-                    Math.Max(0, Math.Min(p.X, region.Width - w)),
-                    Math.Max(region.Top + 20, Math.Min(p.Y, region.Bottom - 20 - h)), w, h)
+                Region = InBand(region, p, new Size(w, h))
             };
             if (type == ControlType.Control_Dimension || type == ControlType.Control_QrCode)
             {
