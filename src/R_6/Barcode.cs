@@ -1,3 +1,4 @@
+using System;
 using System.Drawing;
 using ZXing;
 using ZXing.Common;
@@ -8,7 +9,7 @@ namespace R_6
     public enum code_options { none }
 
     /// <summary>
-    /// Draws text as Code 128 bars; empty text gives a blank image.
+    /// Draws text as Code 128 bars; empty text, or text that Code 128 cannot hold, gives a blank image.
     /// </summary>
     public static class Barcode
     {
@@ -21,7 +22,14 @@ namespace R_6
                 Options = new EncodingOptions { Height = 80, Margin = 0, PureBarcode = true },
                 Renderer = new BitmapRenderer { Foreground = barColor }
             };
-            return writer.Write(text);
+            try
+            {
+                return writer.Write(text);
+            }
+            catch (ArgumentException)
+            {
+                return new Bitmap(1, 1);
+            }
         }
     }
 }

@@ -39,6 +39,22 @@ namespace R6.Tests
         }
 
         [Fact]
+        public void BarcodeTextThatCode128CannotHoldIsPlacedWithoutStoppingTheDesigner()
+        {
+            Ui.NewReport();
+            Ui.OnNextDialog(form =>
+            {
+                Ui.Click(Ui.Find(form, c => c.Text == "一维码"));
+                Ui.Find(form, c => c is TextBox && c.Location == new Point(65, 35)).Text = "合计";
+                Ui.Click(Ui.Find(form, c => c.Text == "[      应用设置 ]"));
+            });
+            Ui.ToolBar(2, "DESIGN_BARCODE");
+            Ui.Mouse("OnMouseDown", 100, 150);
+            Ui.Mouse("OnMouseUp", 100, 150);
+            Assert.Equal("合计", Assert.Single(Ui.Page.PageElements).BarCode_Text);
+        }
+
+        [Fact]
         public void InsertTableAddsAGridOfBorderedTextBoxesToTheBody()
         {
             Ui.NewReport();
