@@ -130,8 +130,7 @@ namespace R_6
 				// pass writes the same values again. MySQL_Port is set only in the first pass.
 				page_Face.Link_Set.Link_Type = (LinkType)Definition.Serializer_Pages[i].Link_Set.Link_Type;
 				page_Face.Link_Set.Link_UserName = Definition.Serializer_Pages[i].Link_Set.Link_UserName;
-				// The stored password is decrypted here, but the second pass further down
-				// overwrites it with the stored text as read.
+				// The stored password is decrypted here.
 				page_Face.Link_Set.Link_Pasword = StringEncrypt.Decrypt(Definition.Serializer_Pages[i].Link_Set.Link_Pasword);
 				page_Face.Link_Set.Link_ConnectionIP = Definition.Serializer_Pages[i].Link_Set.Link_ConnectionIP;
 				page_Face.Link_Set.Link_DataName = Definition.Serializer_Pages[i].Link_Set.Link_DataName;
@@ -145,7 +144,6 @@ namespace R_6
 				page_Face.Record_Enable = Definition.Serializer_Pages[i].Record_Enable;
 				page_Face.Link_Set.Link_Type = (LinkType)Definition.Serializer_Pages[i].Link_Set.Link_Type;
 				page_Face.Link_Set.Link_UserName = Definition.Serializer_Pages[i].Link_Set.Link_UserName;
-				page_Face.Link_Set.Link_Pasword = Definition.Serializer_Pages[i].Link_Set.Link_Pasword;
 				page_Face.Link_Set.Link_ConnectionIP = Definition.Serializer_Pages[i].Link_Set.Link_ConnectionIP;
 				page_Face.Link_Set.Link_DataName = Definition.Serializer_Pages[i].Link_Set.Link_DataName;
 				page_Face.Link_Set.Link_Sql = Definition.Serializer_Pages[i].Link_Set.Link_Sql;

@@ -132,6 +132,25 @@ namespace R6.Tests
                 new MySqlCommand("DROP TABLE IF EXISTS goods; CREATE TABLE goods (name VARCHAR(20), price INT); INSERT INTO goods VALUES ('a', 2), ('b', 4), ('c', 9)", conn).ExecuteNonQuery();
             }
         }
+
+        [Fact]
+        public void PreviewLoaderDecryptsTheSavedPasswordSoThePageLinks()
+        {
+            Ui.NewReport();
+            Ui.Page.Link_Set.Link_Type = Kind;
+            Ui.Page.Link_Set.Link_UserName = User;
+            Ui.Page.Link_Set.Link_Pasword = Password;
+            Ui.Page.Link_Set.Link_ConnectionIP = Address;
+            Ui.Page.Link_Set.Link_DataName = DataName;
+            R6_Serializer.Save_Serializer(Path.Combine(Path.GetTempPath(), Definition.Get_Guid() + ".rpt"));
+            Definition.Preview_Pages.Clear();
+            Preview_LoadReport.SerializerToPages();
+
+            Definition.Page_Face page = Definition.Preview_Pages.Single();
+            Assert.Equal(Password, page.Link_Set.Link_Pasword);
+            DataBase.Run_PreviewConfiguration(page);
+            DataBase.ClosePreviewDataLink(page);
+        }
     }
 
     [Collection("Designer")]
