@@ -345,9 +345,9 @@ namespace R_6
             //系统自带
             buttons.Add(new Button_Attribute(
                 new string[] {
-                     "PREVIEW_NEW",
+                     "PREVIEW_PRINT",
                      "PREVIEW_OPEN",
-                     "PREVIEW_SAVE",
+                     "PREVIEW_SEARCH",
                      "PREVIEW_HELP"},
                 new string[] {
                      "打印报表",
