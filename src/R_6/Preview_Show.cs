@@ -462,10 +462,10 @@ namespace R_6
             {
                 preview_Progress.Show(progress_point);
                 Application.DoEvents();
-            }
-            if(progress_type == 0)
-            {
-                preview_Progress.Set_CenterScreen();
+                if(progress_type == 0)
+                {
+                    preview_Progress.Set_CenterScreen();
+                }
             }
             Altogether = 0;
             Atpresent = 0;
