@@ -65,7 +65,7 @@ public class DataBase
                 {
                     try
                     {
-                        SQLITE_Conn = new SQLiteConnection("Data Source=" + _dataName + ";Version=3;Pasword=" + _passWord);
+                        SQLITE_Conn = new SQLiteConnection("Data Source=" + _dataName + ";Version=3;" + (string.IsNullOrEmpty(_passWord) ? "" : "Password=" + _passWord));
                         SQLITE_Conn.Open();
                         Plink = _type;
                         SQLITE_Conn.Close();
@@ -213,7 +213,7 @@ public class DataBase
     /// <summary>
     /// Fills the current page's field list with name and type pairs for one table. Unlike the other
     /// methods, this one catches nothing, so a bad table name or a closed link throws to the
-    /// caller.
+    /// caller; the link is closed again either way.
     /// </summary>
     public static void Get_Field(LinkType _type, string _table)
     {
@@ -231,53 +231,60 @@ public class DataBase
         // MySQL quotes with backticks, doubled inside the name the same way. No row limit is
         // added, since only the column metadata is read.
         if (_type == LinkType.MySQL) sql = "SELECT * FROM `" + table.Replace("`", "``") + "`";
-        switch (_type)
+        try
         {
-            case LinkType.SqlServer:
-                SQLSERVER_Conn.Open();
-                SqlCommand sqlcmd = new SqlCommand(sql, SQLSERVER_Conn);
-                SqlDataReader dr = sqlcmd.ExecuteReader();
+            switch (_type)
+            {
+                case LinkType.SqlServer:
+                    SQLSERVER_Conn.Open();
+                    SqlCommand sqlcmd = new SqlCommand(sql, SQLSERVER_Conn);
+                    SqlDataReader dr = sqlcmd.ExecuteReader();
 
-                // Only FieldCount and the names are read. No row is fetched.
-                for (int i = 0; i < dr.FieldCount; i++)
-                {
-                    Pages[Pcurrent].Data_Fields.Add(new Data_Field(dr.GetName(i), dr.GetDataTypeName(i)));
-                }
-                SQLSERVER_Conn.Close();
-                break;
-            case LinkType.ACCESS:
-                ACCESS_Conn.Open();
-                OleDbCommand oleDbCommand = new OleDbCommand(sql, ACCESS_Conn);
-                OleDbDataReader dr0 = oleDbCommand.ExecuteReader();
-
-                for (int i = 0; i < dr0.FieldCount; i++)
-                {
-                    Pages[Pcurrent].Data_Fields.Add(new Data_Field(dr0.GetName(i), dr0.GetDataTypeName(i)));
-                }
-                ACCESS_Conn.Close();
-                break;
-            case LinkType.SQLite:
-                SQLITE_Conn.Open();
-                SQLiteCommand sqliteCommand = new SQLiteCommand(sql, SQLITE_Conn);
-                using (SQLiteDataReader sqliteReader = sqliteCommand.ExecuteReader())
-                {
-                    while (sqliteReader.Read()) // 使用while循环不断读取
+                    // Only FieldCount and the names are read. No row is fetched.
+                    for (int i = 0; i < dr.FieldCount; i++)
                     {
-                        Pages[Pcurrent].Data_Fields.Add(new Data_Field(sqliteReader["Name"].ToString(), sqliteReader["Type"].ToString()));
+                        Pages[Pcurrent].Data_Fields.Add(new Data_Field(dr.GetName(i), dr.GetDataTypeName(i)));
                     }
-                }
-                SQLITE_Conn.Close();
-                break;
-            case LinkType.MySQL:
-                MySQL_Conn.Open();
-                MySqlCommand mysqlCommand = new MySqlCommand(sql, MySQL_Conn);
-                MySqlDataReader reader = mysqlCommand.ExecuteReader();
-                for (int i = 0; i < reader.FieldCount; i++)
-                {
-                    Pages[Pcurrent].Data_Fields.Add(new Data_Field(reader.GetName(i), reader.GetDataTypeName(i)));
-                }
-                MySQL_Conn.Close();
-                break;
+                    SQLSERVER_Conn.Close();
+                    break;
+                case LinkType.ACCESS:
+                    ACCESS_Conn.Open();
+                    OleDbCommand oleDbCommand = new OleDbCommand(sql, ACCESS_Conn);
+                    OleDbDataReader dr0 = oleDbCommand.ExecuteReader();
+
+                    for (int i = 0; i < dr0.FieldCount; i++)
+                    {
+                        Pages[Pcurrent].Data_Fields.Add(new Data_Field(dr0.GetName(i), dr0.GetDataTypeName(i)));
+                    }
+                    ACCESS_Conn.Close();
+                    break;
+                case LinkType.SQLite:
+                    SQLITE_Conn.Open();
+                    SQLiteCommand sqliteCommand = new SQLiteCommand(sql, SQLITE_Conn);
+                    using (SQLiteDataReader sqliteReader = sqliteCommand.ExecuteReader())
+                    {
+                        while (sqliteReader.Read()) // 使用while循环不断读取
+                        {
+                            Pages[Pcurrent].Data_Fields.Add(new Data_Field(sqliteReader["Name"].ToString(), sqliteReader["Type"].ToString()));
+                        }
+                    }
+                    SQLITE_Conn.Close();
+                    break;
+                case LinkType.MySQL:
+                    MySQL_Conn.Open();
+                    MySqlCommand mysqlCommand = new MySqlCommand(sql, MySQL_Conn);
+                    MySqlDataReader reader = mysqlCommand.ExecuteReader();
+                    for (int i = 0; i < reader.FieldCount; i++)
+                    {
+                        Pages[Pcurrent].Data_Fields.Add(new Data_Field(reader.GetName(i), reader.GetDataTypeName(i)));
+                    }
+                    MySQL_Conn.Close();
+                    break;
+            }
+        }
+        finally
+        {
+            Close_DataLink(_type);
         }
     }
 
@@ -372,7 +379,7 @@ public class DataBase
         }
         if (element.Link_Set.Link_Type == LinkType.SQLite)
         {
-            SQLITE_Conn = new SQLiteConnection("Data Source=" + element.Link_Set.Link_DataName + ";Version=3;Pasword=" + element.Link_Set.Link_Pasword + ";");
+            SQLITE_Conn = new SQLiteConnection("Data Source=" + element.Link_Set.Link_DataName + ";Version=3;" + (string.IsNullOrEmpty(element.Link_Set.Link_Pasword) ? "" : "Password=" + element.Link_Set.Link_Pasword + ";"));
             SQLITE_Conn.Open();
         }
         if (element.Link_Set.Link_Type == LinkType.MySQL)
@@ -417,60 +424,69 @@ public class DataBase
     {
         if (element.Link_Set.Link_Type == LinkType.SqlServer)
         {
+            DataSet ds = new DataSet();
             try
             {
                 Sql_Cont = new SqlDataAdapter(element.Link_Set.Link_Sql, SQLSERVER_Conn);
+                Sql_Cont.Fill(ds, element.TabName);
             }
             catch
             {
+                // A stored statement that does not run falls back to the whole table.
+                ds = new DataSet();
                 Sql_Cont = new SqlDataAdapter("SELECT * FROM " + element.TabName, SQLSERVER_Conn);
+                Sql_Cont.Fill(ds, element.TabName);
             }
-            DataSet ds = new DataSet();
-            Sql_Cont.Fill(ds, element.TabName);
             // The result table is named after TabName, so it is looked up by that same name.
             element.dt = ds.Tables[element.TabName];
         }
         if (element.Link_Set.Link_Type == LinkType.ACCESS)
         {
+            DataSet ds = new DataSet();
             try
             {
                 Access_Cont = new OleDbDataAdapter(element.Link_Set.Link_Sql, ACCESS_Conn);
+                Access_Cont.Fill(ds, element.TabName);
             }
             catch
             {
+                ds = new DataSet();
                 Access_Cont = new OleDbDataAdapter("SELECT * FROM " + element.TabName, ACCESS_Conn);
+                Access_Cont.Fill(ds, element.TabName);
             }
-            DataSet ds = new DataSet();
-            Access_Cont.Fill(ds, element.TabName);
             element.dt = ds.Tables[element.TabName];
         }
 
         if (element.Link_Set.Link_Type == LinkType.SQLite)
         {
+            DataSet ds = new DataSet();
             try
             {
                 SQLite_Cont = new SQLiteDataAdapter(element.Link_Set.Link_Sql, SQLITE_Conn);
+                SQLite_Cont.Fill(ds, element.TabName);
             }
             catch
             {
+                ds = new DataSet();
                 SQLite_Cont = new SQLiteDataAdapter("SELECT * FROM " + element.TabName, SQLITE_Conn);
+                SQLite_Cont.Fill(ds, element.TabName);
             }
-            DataSet ds = new DataSet();
-            SQLite_Cont.Fill(ds, element.TabName);
             element.dt = ds.Tables[element.TabName];
         }
         if (element.Link_Set.Link_Type == LinkType.MySQL)
         {
+            DataSet ds = new DataSet();
             try
             {
                 MySQL_Cont = new MySqlDataAdapter(element.Link_Set.Link_Sql, MySQL_Conn);
+                MySQL_Cont.Fill(ds, element.TabName);
             }
             catch
             {
+                ds = new DataSet();
                 MySQL_Cont = new MySqlDataAdapter("SELECT * FROM " + element.TabName, MySQL_Conn);
+                MySQL_Cont.Fill(ds, element.TabName);
             }
-            DataSet ds = new DataSet();
-            MySQL_Cont.Fill(ds, element.TabName);
             element.dt = ds.Tables[element.TabName];
         }
     }

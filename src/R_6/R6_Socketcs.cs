@@ -16,7 +16,7 @@ namespace R_6
         private static ConextTextBtn conextTextBtn;
         public  ContextMenuStrip Files_Menu =  new ContextMenuStrip();  //右键菜单
         private static ToolTip ToolTips_Test = new ToolTip();   //设置工具
-        public static string Check;
+        public static volatile string Check;
         public static WebSocket Ws_Client;
 
         /** 显示 Socket 界面 **/
@@ -125,9 +125,12 @@ namespace R_6
                     TooltipTool.ShowTooltip(conextTextBtn.label, ToolTips_Test, "链接错误，检查服务端状态或地址、密钥是否正确！", 2500);
                     return;
                 }
+                DateTime wait = DateTime.Now.AddSeconds(10);
                 while (true)
                 {
                     if (!string.IsNullOrEmpty(Check)) { break; }
+                    if (DateTime.Now > wait) { Definition.Socket_Flag = false; TooltipTool.ShowTooltip(conextTextBtn.label, ToolTips_Test, "链接错误，检查服务端状态或地址、密钥是否正确！", 2500); return; }
+                    System.Threading.Thread.Sleep(10);
                 }
                 if (Check == "No_Link")
                 {
@@ -237,9 +240,12 @@ namespace R_6
                     TooltipTool.ShowTooltip(conextTextBtn.label, ToolTips_Test, "链接错误，检查服务端状态或地址、密钥是否正确！", 70, -30, 2500);
                     return;
                 }
+                DateTime wait = DateTime.Now.AddSeconds(10);
                 while (true)
                 {
                     if (!string.IsNullOrEmpty(Check)) { break; }
+                    if (DateTime.Now > wait) { Definition.Socket_Flag = false; TooltipTool.ShowTooltip(conextTextBtn.label, ToolTips_Test, "链接错误，检查服务端状态或地址、密钥是否正确！", 70, -30, 2500); return; }
+                    System.Threading.Thread.Sleep(10);
                 }
                 if (Check == "No_Link")
                 {
@@ -286,9 +292,12 @@ namespace R_6
                 TooltipTool.ShowTooltip(conextTextBtn.label, ToolTips_Test, "链接错误，检查服务端状态或地址、密钥是否正确！", 250, -45, 2500);
                 return;
             }
+            DateTime wait = DateTime.Now.AddSeconds(10);
             while (true)
             {
                 if (!string.IsNullOrEmpty(Check)) { break; }
+                if (DateTime.Now > wait) { Definition.Socket_Flag = false; TooltipTool.ShowTooltip(conextTextBtn.label, ToolTips_Test, "链接错误，检查服务端状态或地址、密钥是否正确！", 250, -45, 2500); return; }
+                System.Threading.Thread.Sleep(10);
             }
             if (Check == "No_Link")
             {

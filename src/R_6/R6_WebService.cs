@@ -29,9 +29,10 @@ namespace R_6
         public static bool run_service = false;
         public static void Get_Service(string url)
         {
-            WebClient webClient = new WebClient();
-            Stream stream = webClient.OpenRead(url + ("Report.asmx?WSDL"));
-            System.Web.Services.Description.ServiceDescription serviceDescription = System.Web.Services.Description.ServiceDescription.Read(stream);
+            System.Web.Services.Description.ServiceDescription serviceDescription;
+            using (WebClient webClient = new WebClient())
+            using (Stream stream = webClient.OpenRead(url + ("Report.asmx?WSDL")))
+                serviceDescription = System.Web.Services.Description.ServiceDescription.Read(stream);
             System.Web.Services.Description.ServiceDescriptionImporter importer = new System.Web.Services.Description.ServiceDescriptionImporter();
             importer.ProtocolName = "Soap";
             importer.Style = System.Web.Services.Description.ServiceDescriptionImportStyle.Client;
@@ -180,6 +181,7 @@ namespace R_6
                 }
                 else
                 {
+                    ConextDialog Form_Service_2 = null;
                     try
                     {
                         string isCheck = Run_ServiceOption("Check_Link", new object[] { keyTextBox.Text });
@@ -211,7 +213,7 @@ namespace R_6
                                     return;
                                 }
                             }
-                            ConextDialog Form_Service_2 = new ConextDialog();
+                            Form_Service_2 = new ConextDialog();
                             new ConextLabel().Put(Form_Service_2.form_panel, "正在读取报表数据，以及配置报表数据链接 . . .", new Point(30, 38));
                             Form_Service_2.Create(FormStartPosition.Manual, new Size(310, 90), new Point(Definition.FormPoint.X + (Definition.FormSize.Width - 310) / 2, Definition.FormPoint.Y + (Definition.FormSize.Height - 90) / 2), null, 1, true, false, 0.97, "FormDialog");
                             // Lets the progress dialog paint before the blocking service call.
@@ -260,6 +262,7 @@ namespace R_6
                     }
                     catch
                     {
+                        if (Form_Service_2 != null) Form_Service_2.Form_Close();
                         TooltipTool.ShowTooltip(conextTextBtn.label, ToolTips_Test, "链接错误，检查连接地址或密钥是否输入正确！", -10, -25, 2500);
                         return;
                     }

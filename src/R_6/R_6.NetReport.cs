@@ -12,9 +12,9 @@ namespace R_6
     {
         /// <summary>
         /// Filled in by the socket receive side. The request loops below wait until it is
-        /// non-empty.
+        /// non-empty, for ten seconds at most.
         /// </summary>
-        public static string Socket_Message;
+        public static volatile string Socket_Message;
         
         public static Preview_Progress preview_Progress;
 
@@ -78,14 +78,17 @@ namespace R_6
             // the answer.
             Socket_Message = null;
             R6_Socketcs.Ws_Client.Send(StringEncrypt.Encrypt("USER_GETFILEPAGE." + Definition.Separator + Definition.Socket_Key + Definition.Separator + Definition.Socket_File));//发送信息进到服务器接收信息
-            // Busy-waits with no timeout and no message pumping. It ends only when another thread
-            // sets Socket_Message.
+            // Waits with no message pumping until another thread sets Socket_Message; after ten
+            // seconds with no reply it throws.
+            DateTime wait = DateTime.Now.AddSeconds(10);
             while (true)
             {
                 if (!String.IsNullOrEmpty(Socket_Message))//直到socket_message不为空的时候执行下面的操作
                 {
                     break;
                 }
+                if (DateTime.Now > wait) throw new TimeoutException();
+                System.Threading.Thread.Sleep(10);
             }
             // The reply is split on Definition.Separator. Field 1 holds the page count, and field
             // 1 of each page reply holds the compressed page data.
@@ -96,12 +99,15 @@ namespace R_6
                 // Reset for each page, so every request waits for its own reply.
                 Socket_Message = null;
                 R6_Socketcs.Ws_Client.Send(StringEncrypt.Encrypt("USER_GETFILERECORD."+Definition.Separator+Definition.Socket_Key+Definition.Separator+i));//发送信息进到服务器接收信息
+                wait = DateTime.Now.AddSeconds(10);
                 while (true)
                 {
                     if (!String.IsNullOrEmpty(Socket_Message))//直到socket_message不为空的时候执行下面的操作
                     {
                         break;
                     }
+                    if (DateTime.Now > wait) throw new TimeoutException();
+                    System.Threading.Thread.Sleep(10);
                 }
                 string[] _info = Socket_Message.Split(new string[] { Definition.Separator }, StringSplitOptions.None);
                 Definition.Serializer_Page _Serializer_page = new Definition.Serializer_Page();

@@ -137,7 +137,7 @@ namespace R_6
                 Preview_Show.progress_point = location;
                 // The file must be deserialized before Put builds the display from the loaded
                 // pages.
-                R6_Serializer.Embedded_LoadSerializer(file);
+                if (!R6_Serializer.Embedded_LoadSerializer(file)) return false;
                 Preview_Show.Put(control);
             }
             catch { return false; }
@@ -580,7 +580,7 @@ namespace R_6
             Show_Window = true;
             Definition.Clear_Data();
             // The network flags are set both here and again after Get_Service. A failed
-            // Get_Service returns false with Show_Window already true.
+            // Get_Service clears Show_Window again and returns false.
             Definition.WebService_Flag = true;
             Definition.Socket_Flag = false;
             Definition.WebService_File = file;
@@ -598,7 +598,7 @@ namespace R_6
                 Definition.WebService_File = file;
                 Definition.WebService_Key = key;
             }
-            catch { return false; }
+            catch { Show_Window = false; return false; }
             R6_ToolBar.Preview = new Preview_Initialize();
             R6_ToolBar.Preview.Created();
             return true;
@@ -627,8 +627,8 @@ namespace R_6
             {
                 if (!R6_Socketcs.Connect_Server(addr))
                 {
-                    // This returns false after Show_Window was set, so later calls in this session
-                    // also return early.
+                    // Show_Window is cleared again, so later calls are not refused.
+                    Show_Window = false;
                     return false;
                 }
             }
@@ -718,8 +718,9 @@ namespace R_6
             // stay.
             if (string.IsNullOrEmpty(text)) return;
             // Old matches are cleared first so results from earlier searches do not pile up in
-            // Search_Text.
+            // Search_Text, and the position starts again at the first match.
             Search_Clear();
+            search_num = 0;
             for (int c = 0; c < Preview_Show.report_pages.Count; c++)
             {
                 // string.Contains is an ordinal, case-sensitive match. Matches are added page by
@@ -857,12 +858,15 @@ namespace R_6
             {
                 // The handshake text, the separator and the key are encrypted before sending.
                 // Check is cleared before the send, and the loop blocks the calling thread until
-                // the receiving side stores a non-empty reply in it.
+                // the receiving side stores a non-empty reply in it, or for ten seconds at most.
                 R6_Socketcs.Check = null;
                 R6_Socketcs.Ws_Client.Send(StringEncrypt.Encrypt("USER_CONNECTION." + Definition.Separator + key));
+                DateTime wait = DateTime.Now.AddSeconds(10);
                 while (true)
                 {
                     if (!string.IsNullOrEmpty(R6_Socketcs.Check)) break;
+                    if (DateTime.Now > wait) return false;
+                    System.Threading.Thread.Sleep(10);
                 }
                 // Only the reply "No_Link" means failure; any other non-empty reply counts as
                 // connected.
@@ -1017,6 +1021,7 @@ namespace R_6
             // behind form.Handle. The printer handle is closed afterwards.
             DocumentProperties(form.Handle, hPrinter, print_name, ref modesOutput, ref modesInput, DM_PROMPT);
             ClosePrinter(hPrinter);
+            Marshal.FreeHGlobal(modesOutput);
         }
         #endregion
     }

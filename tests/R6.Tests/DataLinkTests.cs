@@ -35,6 +35,10 @@ namespace R6.Tests
 
             Assert.Contains("goods", Ui.Page.Data_TableNames.Select(t => t.tableName));
             Assert.Equal(new[] { "name", "price" }, Ui.Page.Data_Fields.Select(f => f.Field_Name));
+            // A table that is not there leaves the link closed, so the tables list again.
+            Record.Exception(() => DataBase.Get_Field(Kind, "no_such_table"));
+            DataBase.Get_TableName(Kind);
+            Assert.Contains("goods", Ui.Page.Data_TableNames.Select(t => t.tableName));
             Assert.True(DataBase.Check_Sql(Kind, "goods", "SELECT * FROM goods"));
             Assert.False(DataBase.Check_Sql(Kind, "goods", "SELECT * FROM no_such_table"));
             Assert.False(DataBase.Initialize_DataLink(Kind, WrongSettings[0], WrongSettings[1], WrongSettings[2], WrongSettings[3]));
@@ -62,6 +66,14 @@ namespace R6.Tests
             Assert.Equal(3, page.dt.Rows.Count);
             Assert.Equal("b", page.dt.Rows[1]["name"]);
             Assert.Equal(new decimal[] { 15, 3, 5, 9, 2 }, results.Select(decimal.Parse));
+
+            // A stored statement that does not run falls back to the whole table.
+            page.Link_Set.Link_Sql = "SELECT * FROM";
+            page.dt = null;
+            DataBase.Run_PreviewConfiguration(page);
+            DataBase.Set_ElementDataTable(page);
+            DataBase.ClosePreviewDataLink(page);
+            Assert.Equal(3, page.dt.Rows.Count);
         }
 
         [Fact]
@@ -159,7 +171,8 @@ namespace R6.Tests
         private readonly string file = Path.Combine(Path.GetTempPath(), "r6_goods_" + Definition.Get_Guid() + ".db");
         protected override LinkType Kind => LinkType.SQLite;
         protected override string User => null;
-        protected override string Password => "pw";
+        // An encrypted SQLite file needs the provider's paid encryption extension, which is not here.
+        protected override string Password => "";
         protected override string Address => null;
         protected override string DataName => file;
         protected override string[] WrongSettings => new[] { null, null, null, Path.Combine(Path.GetTempPath(), "r6_no_such_folder", "x.db") };

@@ -100,6 +100,33 @@ namespace R6.Tests
         }
 
         /// <summary>
+        /// A report the server cannot send: the web service's reading box closes again, and the
+        /// socket dialog stops waiting for the reply that never comes.
+        /// </summary>
+        [Fact]
+        public void AReportTheServerCannotSendLeavesNoReadingBoxAndNoEndlessWait()
+        {
+            ApplyMissingReport(() => new R6_WebService().Show(), "http://127.0.0.1:" + Port + "/");
+            Assert.DoesNotContain(Application.OpenForms.Cast<Form>(), f => Ui.Find(f, c => c.Text.StartsWith("正在读取报表数据")) != null);
+            ApplyMissingReport(() => new R6_Socketcs().Show(), "127.0.0.1");
+            Assert.False(Definition.Socket_Flag);
+        }
+
+        private static void ApplyMissingReport(Action show, string address)
+        {
+            Ui.NewReport();
+            Ui.OnNextDialog(form =>
+            {
+                Ui.Find(form, c => c is TextBox && c.Location.Y == 35).Text = address;
+                Ui.Find(form, c => c is TextBox && c.Location.Y == 70).Text = Key;
+                Ui.Find(form, c => c is TextBox && c.Location.Y == 135).Text = "gone.rpt";
+                Ui.Click(Ui.Find(form, c => c.Text == "[      应用设置 ]"));
+                form.Close();
+            });
+            show();
+        }
+
+        /// <summary>
         /// In the server dialog: a wrong key lists no reports; the right key lists sales.rpt,
         /// which is then opened into the designer with its two pages.
         /// </summary>
