@@ -295,6 +295,7 @@ namespace R_6
             Paging(0);
             //显示
             Form_Preview.ShowDialog();
+            Form_Preview.Dispose();
         }
         /// <summary>
         /// 工具栏

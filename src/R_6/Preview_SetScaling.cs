@@ -90,9 +90,6 @@ namespace R_6
         private void Select_Click(object sender, EventArgs e)
         {
             Control Ct = (Control)sender;
-            // Picking a preset empties the custom box, so accept_Click then uses the checked box
-            // and not a typed value.
-            textBoxes.Value = "";
             for (int i = 0; i < 10; i++)
             {
                 // Tag 9 is refused when the report has fewer than two pages: that box is disabled
@@ -110,6 +107,9 @@ namespace R_6
                 else
                     checkBox[i].Set(false);
             }
+            // Picking a preset empties the custom box, so accept_Click then uses the checked box
+            // and not a typed value. A refused preset leaves the typed value.
+            textBoxes.Value = "";
         }
 
         private void Button_Click(object sender, EventArgs e)

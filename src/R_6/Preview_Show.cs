@@ -193,6 +193,7 @@ namespace R_6
         {
             // Draws the current page. In two-page mode it also draws the next page when one
             // exists, using the region Display gave it.
+            if (report_pages.Count == 0) return;
             report_pages[Definition.Preview_Num].OnPaint(e);
             if (Definition.Scaling == 9)
             {
@@ -207,6 +208,8 @@ namespace R_6
         // 显示、缩放
         public static void Display(int scaling, int num)
         {
+            // Data faces whose queries gave no rows leave no page to show.
+            if (report_pages.Count == 0) return;
             int height = 0;
             double ScalingValue = 0;
             int PicScaling = 0;
@@ -525,7 +528,7 @@ namespace R_6
                     {
                         Code_Atpresent = 0;
                     }
-                    Draw_NoDataPage(Elements[i], report_page.page_Image, report_page.page_Text, i, 4); //没有数据库，绘制
+                    Draw_NoDataPage(Elements[i], report_page.page_Image, report_page.page_Text, Atpresent, 4); //没有数据库，绘制
                     Atpresent++; // 页码计数
                     Code_Atpresent++; //分页页码计数
                     //变更要读取的窗口状态
@@ -721,7 +724,7 @@ namespace R_6
                     Graphics g = Graphics.FromImage(objbitmap);
 
                     g.PageUnit = GraphicsUnit.Pixel;
-                    g.FillRectangle(new SolidBrush(element.PageElements[i].Field_BackColor), new Rectangle(0, 0, objbitmap.Width, objbitmap.Height)); //设置填充
+                    using (SolidBrush fill = new SolidBrush(element.PageElements[i].Field_BackColor)) g.FillRectangle(fill, new Rectangle(0, 0, objbitmap.Width, objbitmap.Height)); //设置填充
                     //绘制图片
                     if (element.PageElements[i].ControlType == ControlType.Control_Image)
                     {
@@ -764,6 +767,7 @@ namespace R_6
                         Draw_Barcode(element.PageElements[i], element.PageElements[i].BarCode_Text, barcode, element.PageElements[i].ControlType);
                         Graphics gr = Graphics.FromImage(objbitmap);
                         gr.DrawImage(barbitmap, 3, 3, element.PageElements[i].Region.Width - 7, element.PageElements[i].Region.Height - 7);
+                        gr.Dispose(); barcode.Dispose(); barbitmap.Dispose();
                     }
                     else
                     {
@@ -797,6 +801,7 @@ namespace R_6
                             {
                                 DrawText.DrawString(objbitmap, StrText, drawFont, element.PageElements[i].Field_ControlColor, new Rectangle(limLocal.X, limLocal.Y, objbitmap.Width - 1, objbitmap.Height - 1), element.PageElements[i].Text_Effect, -1);
                             }
+                            gr.Dispose(); drawFont.Dispose();
                         }
                     }
 
@@ -864,6 +869,8 @@ namespace R_6
 
                     g.Dispose();
                     bg.Dispose();
+                    linecolor.Dispose();
+                    objbitmap.Dispose();
                 }
             }
         }
@@ -938,7 +945,7 @@ namespace R_6
                             Bitmap objbitmap = new Bitmap(elements[j].Region.Width - 6, elements[j].Region.Height - 6);
                             objbitmap.SetResolution(96, 96);
                             Graphics g1 = Graphics.FromImage(objbitmap);
-                            g1.FillRectangle(new SolidBrush(elements[j].Field_BackColor), new Rectangle(0, 0, objbitmap.Width, objbitmap.Height)); //设置填充
+                            using (SolidBrush fill = new SolidBrush(elements[j].Field_BackColor)) g1.FillRectangle(fill, new Rectangle(0, 0, objbitmap.Width, objbitmap.Height)); //设置填充
 
                             #region 控件
                             //绘制图片
@@ -990,6 +997,7 @@ namespace R_6
                                     Draw_Barcode(elements[j], str, barcode, elements[j].ControlType);
                                     Graphics gr = Graphics.FromImage(objbitmap);
                                     gr.DrawImage(barbitmap, 3, 3, elements[j].Region.Width - 7, elements[j].Region.Height - 7);
+                                    gr.Dispose(); barcode.Dispose(); barbitmap.Dispose();
                                 }
                                 else //直接生成条码或二维码
                                 {
@@ -998,6 +1006,7 @@ namespace R_6
                                     Draw_Barcode(elements[j], elements[j].BarCode_Text, barcode, elements[j].ControlType);
                                     Graphics gr = Graphics.FromImage(objbitmap);
                                     gr.DrawImage(barbitmap, 3, 3, elements[j].Region.Width - 7, elements[j].Region.Height - 7);
+                                    gr.Dispose(); barcode.Dispose(); barbitmap.Dispose();
                                 }
                             }
                             else
@@ -1047,7 +1056,8 @@ namespace R_6
                                         {
                                             if (Regex.IsMatch(value[f], @"^[+-]?\d*[.]?\d*$") == false)
                                             {
-                                                expression = expression.Replace(value[f], element.dt.Rows[pos][value[f]].ToString());
+                                                // Only whole operands are replaced, so a column whose name is part of another's stays whole.
+                                                expression = Regex.Replace(expression, @"(?<![^+\-*/()\s])" + Regex.Escape(value[f]) + @"(?![^+\-*/()\s])", m => element.dt.Rows[pos][value[f]].ToString());
                                             }
                                         }
                                         DataTable dt = new DataTable();
@@ -1070,6 +1080,7 @@ namespace R_6
                                 {
                                     DrawText.DrawString(objbitmap, StrText, drawFont, elements[j].Field_ControlColor, new Rectangle(limLocal.X, limLocal.Y, objbitmap.Width - 1, objbitmap.Height - 1), elements[j].Text_Effect, -1);
                                 }
+                                gr.Dispose(); drawFont.Dispose();
                             }
 
                             // 画框线
@@ -1105,6 +1116,7 @@ namespace R_6
                             Rectangle objRect = new Rectangle(elements[j].Region.Left + 3, s, objbitmap.Width, objbitmap.Height);
                             Rectangle objbmp = new Rectangle(0, 0, objbitmap.Width, objbitmap.Height);
                             bg.DrawImage(objbitmap, objRect, objbmp, GraphicsUnit.Pixel);
+                            bg.Dispose(); g1.Dispose(); linecolor.Dispose(); objbitmap.Dispose();
 
                             //写入文字指针
                             if (!string.IsNullOrEmpty(StrText))
@@ -1113,8 +1125,7 @@ namespace R_6
                                 text_Content.control_Region = objRect;
                                 text_Content.control_Text = StrText;
                                 // Data-page text is tagged with the global page counter, before
-                                // the increment below. Pages with no data source use the page-face
-                                // index num instead.
+                                // the increment below, as is the text of pages with no data source.
                                 text_Content.control_Page = Atpresent; // 按Atpresent计数 方向不加1
                                 text_Content.control_Band = elements[j].Band;
                                 textcontents.Add(text_Content);
@@ -1138,6 +1149,7 @@ namespace R_6
                 // The page keeps its own copy of the bitmap, and the thumbnail source is made from
                 // a further copy.
                 report_page.page_Image = new Bitmap(bitmap);
+                g.Dispose(); bitmap.Dispose();
                 report_page.page_BackupImage = Preview_Thumbnail.BitmapToImageSource(new Bitmap(report_page.page_Image));
                 report_page.page_Text = Band_Text; //分页文字位置库
                 report_page.page_Info = pg_info;
@@ -1264,6 +1276,7 @@ namespace R_6
             Bitmap img = new Bitmap(element.Region.Width, element.Region.Height);
             if (_type == ControlType.Control_Dimension)
             {
+                img.Dispose();
                 img = Barcode.DrawBarcode(text, code_options.none, element.BarCode_Color);
             }
             else if (_type == ControlType.Control_QrCode)
@@ -1275,15 +1288,17 @@ namespace R_6
                     // text that is not a number throws.
                     img_height = int.Parse(element.BarCode_IconRegion);
                 }
-                img = Render_BarCode(img.Width, img.Height, text, element.BarCode_IconPath, img_height, element.BarCode_Color);
+                img.Dispose();
+                img = Render_BarCode(element.Region.Width, element.Region.Height, text, element.BarCode_IconPath, img_height, element.BarCode_Color);
             }
             // The barcode is scaled into the region minus 7, offset 3. The caller draws this
             // result again at 3,3 into the element bitmap.
             gCode.DrawImage(img, 3, 3, element.Region.Width - 7, element.Region.Height - 7);
+            img.Dispose();
         }
         public static Bitmap Render_BarCode(int _width,int _height, string _text, string _icon,int _iconHeight,System.Drawing.Color color)
         {
-            Bitmap img = new Bitmap(_width, _height);
+            Bitmap img;
 
             string Errorcorrectionlevel = "L";
             // The error correction level is always L here; the M, Q and H branches are not
@@ -1298,8 +1313,8 @@ namespace R_6
                         // 生成带icon的二维码
                         if (!string.IsNullOrEmpty(_icon))
                         {
-                            // The icon is read from the file path on every render.
-                            Bitmap logoPicture = Image.FromFile(_icon) as Bitmap;
+                            // The icon is read from the file path on every render and released after.
+                            using (Bitmap logoPicture = Image.FromFile(_icon) as Bitmap)
                             // QRCoder arguments: 20 pixels per module, dark colour, white
                             // background, icon, icon size in percent, 6-pixel icon border, quiet
                             // zone drawn. The returned bitmap's size comes from the module count,

@@ -246,6 +246,7 @@ namespace R_6
             page = Preview_Show.Search_Text.Select(t => t.control_Page).ToList().Select(t => t).Distinct().ToList();
             for (int i = 0; i < page.Count; i++)
             {
+                Preview_Show.report_pages[page[i]].page_Image.Dispose();
                 Preview_Show.report_pages[page[i]].page_Image = Preview_Thumbnail.BitmapImageToBitmap(Preview_Show.report_pages[page[i]].page_BackupImage);
             }
             Preview_Show.panel_controls.Invalidate();
@@ -445,7 +446,9 @@ namespace R_6
                 choose_Num--;
                 Definition.Preview_Num = choose_Num;
             }
-            Preview_Initialize.ToPage();
+            // As after a move, a click on the selected slot repaints the highlight, updates the
+            // labels and resets the toolbar, so a sole remaining page cannot be deleted.
+            Imgbox_MouseDown(((report_box.Children[choose_Num] as Canvas).Children[0] as Canvas), null);
         }
 
         /// <summary>
@@ -570,8 +573,9 @@ namespace R_6
                 BitmapEncoder enc = new BmpBitmapEncoder();
                 enc.Frames.Add(BitmapFrame.Create(bitmapImage));
                 enc.Save(outStream);
-                System.Drawing.Bitmap bitmap = new System.Drawing.Bitmap(outStream);
-                return bitmap;
+                // A copy is returned, since a GDI+ bitmap needs its source stream for as long as it lives.
+                using (System.Drawing.Bitmap bitmap = new System.Drawing.Bitmap(outStream))
+                    return new System.Drawing.Bitmap(bitmap);
             }
         }
         #endregion

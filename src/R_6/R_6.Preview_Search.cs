@@ -297,6 +297,7 @@ namespace R_6
 			List<int> control_Page = Preview_Show.Search_Text.Select(t => t.control_Page).ToList().Distinct().ToList();
 			for (int i = 0; i < control_Page.Count; i++)
 			{
+				Preview_Show.report_pages[control_Page[i]].page_Image.Dispose();
 				Preview_Show.report_pages[control_Page[i]].page_Image = Preview_Thumbnail.BitmapImageToBitmap(Preview_Show.report_pages[control_Page[i]].page_BackupImage);
 			}
 			Preview_Show.panel_controls.Invalidate();

@@ -219,7 +219,7 @@ namespace R_6
                     (int)(Definition.Preview_Pages[print_Nums[list_add].id - 1].Paper_Area.Height / 25.4f * 100));//按报表定义纸张
             }
 
-            pd.DefaultPageSettings.PaperSize = pSize;
+            e.PageSettings.PaperSize = pSize;
 
             if (Definition.Preview_Pages[print_Nums[list_add].id - 1].Paper_Direction == 0)   // 纸张方向
             {
@@ -345,7 +345,7 @@ namespace R_6
                         // element's border lines.
                         Size drawsize = new Size(dataele[j].Region.Width - 6, dataele[j].Region.Height - 6);
                         // 画背景
-                        e.Graphics.FillRectangle(new SolidBrush(dataele[j].Field_BackColor), new Rectangle(dataele[j].Region.Left + 3, newpoint, drawsize.Width, drawsize.Height));
+                        using (SolidBrush fill = new SolidBrush(dataele[j].Field_BackColor)) e.Graphics.FillRectangle(fill, new Rectangle(dataele[j].Region.Left + 3, newpoint, drawsize.Width, drawsize.Height));
 
                         if (dataele[j].ControlType == ControlType.Control_Image)         // 图片
                         {
@@ -403,6 +403,7 @@ namespace R_6
                                 Draw_Barcode(dataele[j], @out, g, dataele[j].ControlType);
                                 Graphics g1 = Graphics.FromImage(bm);
                                 g1.DrawImage(bm, 3, 3, dataele[j].Region.Width - 7, dataele[j].Region.Height - 7);
+                                g1.Dispose(); g.Dispose();
                             }
                             else
                             {
@@ -410,8 +411,10 @@ namespace R_6
                                 Draw_Barcode(dataele[j], dataele[j].BarCode_Text, g, dataele[j].ControlType);
                                 Graphics g1 = Graphics.FromImage(bm);
                                 g1.DrawImage(bm, 3, 3, dataele[j].Region.Width - 7, dataele[j].Region.Height - 7);
+                                g1.Dispose(); g.Dispose();
                             }
                             e.Graphics.DrawImage(bm, dataele[j].Region.Left + 3, newpoint, dataele[j].Region.Width - 7, dataele[j].Region.Height - 7);
+                            bm.Dispose();
                         }
                         else            // 标签
                         {
@@ -454,7 +457,8 @@ namespace R_6
                                         // arithmetic text.
                                         if (!System.Text.RegularExpressions.Regex.IsMatch(strs[i1], "^[+-]?\\d*[.]?\\d*$"))
                                         {
-                                            x = x.Replace(strs[i1], element.dt.Rows[line][strs[i1]].ToString());
+                                            // Only whole operands are replaced, so a column whose name is part of another's stays whole.
+                                            x = System.Text.RegularExpressions.Regex.Replace(x, @"(?<![^+\-*/()\s])" + System.Text.RegularExpressions.Regex.Escape(strs[i1]) + @"(?![^+\-*/()\s])", m => element.dt.Rows[line][strs[i1]].ToString());
                                         }
                                     }
 
@@ -472,6 +476,7 @@ namespace R_6
                             Point text_point = Preview_Show.Text_Point(dataele[j].Field_Align, drawsize.Width - 1, drawsize.Height - 1, e.Graphics, drawstr, font);
 
                             DrawText.printDrawString(e.Graphics, drawstr, font, dataele[j].Field_ControlColor, new Rectangle(text_point.X + dataele[j].Region.Left + 3, text_point.Y + newpoint, drawsize.Width - 1, drawsize.Height - 1), dataele[j].Field_TextDirection, dataele[j].Text_Effect);// 保证不遮挡边框
+                            font.Dispose();
                         }
 
                         // 画轮廓
@@ -493,6 +498,7 @@ namespace R_6
                         // 1 pixel so they finish on the border corner.
                         if (dataele[j].Field_BoxLine[6]) e.Graphics.DrawLine(pen, dataele[j].Region.Left + 3, newpoint, dataele[j].Region.Left + 3 + drawsize.Width - 1, newpoint + drawsize.Height - 1); // 斜线上顶点是基础平面点 不需要下移
                         if (dataele[j].Field_BoxLine[7]) e.Graphics.DrawLine(pen, dataele[j].Region.Left + 3 + drawsize.Width - 1, newpoint, dataele[j].Region.Left + 3, newpoint + drawsize.Height - 1);
+                        pen.Dispose();
                     }
                 }
             }
@@ -546,7 +552,7 @@ namespace R_6
                     if (element.PageElements[j].Band == 2) newpoint = element.Band_Objects[2].Region.Bottom + 20 - 1 - element.Band_Objects[2].Region.Height - 126  + (element.PageElements[j].Region.Top - element.Band_Objects[2].Region.Top);
 
                     // 画背景
-                    e.Graphics.FillRectangle(new SolidBrush(element.PageElements[j].Field_BackColor), new Rectangle(element.PageElements[j].Region.Left + 3, newpoint, drawsize.Width, drawsize.Height));
+                    using (SolidBrush fill = new SolidBrush(element.PageElements[j].Field_BackColor)) e.Graphics.FillRectangle(fill, new Rectangle(element.PageElements[j].Region.Left + 3, newpoint, drawsize.Width, drawsize.Height));
 
                     if (element.PageElements[j].ControlType == ControlType.Control_Image)         // 图片
                     {
@@ -596,6 +602,7 @@ namespace R_6
                         Graphics g1 = Graphics.FromImage(bm);
                         g1.DrawImage(bm, 3, 3, element.PageElements[j].Region.Width - 7, element.PageElements[j].Region.Height - 7);
                         e.Graphics.DrawImage(bm, element.PageElements[j].Region.Left + 3, newpoint, element.PageElements[j].Region.Width - 7, element.PageElements[j].Region.Height - 7);
+                        g1.Dispose(); g.Dispose(); bm.Dispose();
                     }
                     else if (element.PageElements[j].ControlType != ControlType.Control_Field && element.PageElements[j].ControlType != ControlType.Coltrol_Calculate)            // 标签
                     {
@@ -614,6 +621,7 @@ namespace R_6
                         Point text_point = Preview_Show.Text_Point(element.PageElements[j].Field_Align, drawsize.Width - 1, drawsize.Height - 1, e.Graphics, drawstr, font);
 
                         DrawText.printDrawString(e.Graphics, drawstr, font, element.PageElements[j].Field_ControlColor, new Rectangle(text_point.X + element.PageElements[j].Region.Left + 3, text_point.Y + newpoint, drawsize.Width - 1, drawsize.Height - 1), element.PageElements[j].Field_TextDirection, element.PageElements[j].Text_Effect);// 保证不遮挡边框
+                        font.Dispose();
                     }
 
                     // 画轮廓
@@ -634,6 +642,7 @@ namespace R_6
                     if (element.PageElements[j].Field_BoxLine[3]) e.Graphics.DrawLine(pen, element.PageElements[j].Region.Left + 3 + drawsize.Width, newpoint, element.PageElements[j].Region.Left + 3 + drawsize.Width, newpoint + drawsize.Height);
                     if (element.PageElements[j].Field_BoxLine[6]) e.Graphics.DrawLine(pen, element.PageElements[j].Region.Left + 3, newpoint, element.PageElements[j].Region.Left + 3 + drawsize.Width - 1, newpoint + drawsize.Height - 1); // 斜线上顶点是基础平面点 不需要下移
                     if (element.PageElements[j].Field_BoxLine[7]) e.Graphics.DrawLine(pen, element.PageElements[j].Region.Left + 3 + drawsize.Width - 1, newpoint, element.PageElements[j].Region.Left + 3, newpoint + drawsize.Height - 1);
+                    pen.Dispose();
                 }
             }
         }
@@ -698,6 +707,7 @@ namespace R_6
             Bitmap bitmap = new Bitmap(element.Region.Width, element.Region.Height);
             if (_type == ControlType.Control_Dimension)
             {
+                bitmap.Dispose();
                 bitmap = Barcode.DrawBarcode(text, code_options.none, element.BarCode_Color);
             }
             else if (_type == ControlType.Control_QrCode)
@@ -710,14 +720,16 @@ namespace R_6
                     IconRegion_Size = int.Parse(element.BarCode_IconRegion);
                 }
 
-                bitmap = Render_BarCode(bitmap.Width, bitmap.Height, text, element.BarCode_IconPath, IconRegion_Size, element.BarCode_Color);
+                bitmap.Dispose();
+                bitmap = Render_BarCode(element.Region.Width, element.Region.Height, text, element.BarCode_IconPath, IconRegion_Size, element.BarCode_Color);
             }
             gCode.DrawImage(bitmap, 3, 3, element.Region.Width - 7, element.Region.Height - 7);  // 留出边框
+            bitmap.Dispose();
         }
 
         public static Bitmap Render_BarCode(int _width, int _height, String _text, String _icon, int _iconHeight, Color color)
         {
-            Bitmap bmp = new Bitmap(_width, _height);
+            Bitmap bmp;
 
             string _level = "L";
 
@@ -730,10 +742,11 @@ namespace R_6
             {
                 if (!String.IsNullOrEmpty(_icon))
                 {
-                    Bitmap img = Image.FromFile(_icon) as Bitmap;
                     // The QR code is drawn at 20 pixels per module with a white background. The
-                    // icon gets a 6-pixel border, and the quiet zone is kept.
-                    bmp = QrCode.GetGraphic(20, color, Color.White, img, _iconHeight, 6, true);
+                    // icon gets a 6-pixel border, and the quiet zone is kept; the icon file is
+                    // released after.
+                    using (Bitmap img = Image.FromFile(_icon) as Bitmap)
+                        bmp = QrCode.GetGraphic(20, color, Color.White, img, _iconHeight, 6, true);
                 }
                 else
                 {
