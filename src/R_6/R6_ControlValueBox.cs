@@ -568,7 +568,8 @@ namespace R_6
             if ((int)sendcontrol.Tag == 0)
             {
 
-                // If any of width, height, x or y is empty, nothing is applied at all.
+                // If any of width, height, x or y, or a text element's font size, is empty,
+                // nothing is applied at all.
                 for (int i = 0; i < 4; i++)
                 {
                     if (string.IsNullOrEmpty(Controls_Set[(int)type].Controls["communalInput_" + i].Text))
@@ -577,6 +578,7 @@ namespace R_6
                         return;
                     }
                 }
+                if (Controls_Set[(int)type].Controls["fontInput_1"] != null && string.IsNullOrEmpty(Controls_Set[(int)type].Controls["fontInput_1"].Text)) return;
 
                 int toleft = int.Parse(Controls_Set[(int)type].Controls["communalInput_2"].Text);
                 int totop = int.Parse(Controls_Set[(int)type].Controls["communalInput_3"].Text);
@@ -633,8 +635,6 @@ namespace R_6
                 if (type == ControlType.Control_TextBox || type == ControlType.Control_Field || type == ControlType.Control_PgCode || type == ControlType.Coltrol_Calculate)
                 {
                     page.PageElements[page.Current_Num].Field_TextFont = Controls_Set[(int)type].Controls["fontInput_0"].Text;
-                    // This throws if the size box is empty, because the digital input mode does
-                    // not make it non-empty.
                     page.PageElements[page.Current_Num].Field_TextFontSize = int.Parse(Controls_Set[(int)type].Controls["fontInput_1"].Text);
                     // Direction codes: "左右" maps to 1, "右左" maps to 2, and anything else
                     // (including empty) maps to 0.
@@ -814,6 +814,7 @@ namespace R_6
                 }
                 element.Field_ImgPath = ofd.FileName;
             }
+            ofd.Dispose();
         }
 
         /// <summary>

@@ -146,6 +146,7 @@ namespace R_6
                         (Definition.Pages[Definition.Pcurrent].PageElements[Definition.Pages[Definition.Pcurrent].Current_Num].Region.Bottom + 6 + Definition.Pages[Definition.Pcurrent].panel_Design.Top),
                         Definition.Pages[Definition.Pcurrent].panel_Design.Left,
                         (Definition.Pages[Definition.Pcurrent].PageElements[Definition.Pages[Definition.Pcurrent].Current_Num].Region.Bottom + 6 + Definition.Pages[Definition.Pcurrent].panel_Design.Top));
+                    pen.Dispose();
                 }
             }
         }
@@ -296,6 +297,7 @@ namespace R_6
                         0,
                         (Definition.Pages[Definition.Pcurrent].PageElements[Definition.Pages[Definition.Pcurrent].Current_Num].Region.Right + 6),
                         10);
+                    dashLinePen.Dispose();
                 }
             }
         }
@@ -384,6 +386,7 @@ namespace R_6
                         (Definition.Pages[Definition.Pcurrent].PageElements[Definition.Pages[Definition.Pcurrent].Current_Num].Region.Left),
                         (Definition.Pages[Definition.Pcurrent].PageElements[Definition.Pages[Definition.Pcurrent].Current_Num].Region.Bottom - 4)
                     );
+                    dashLinePen.Dispose();
                 }
 
                 //重画设计器

@@ -133,9 +133,9 @@ namespace R_6
                 // If the clipboard holds no string, the box is set to an empty string.
                 IDataObject dato = Clipboard.GetDataObject();
                 if (dato.GetDataPresent(typeof(string))) str = (string)dato.GetData(typeof(string));
-                // Every line break, space and tab is removed from the pasted text, not just those
-                // at the ends.
-                if (str != "") str = str.Replace("\n", "").Replace(" ", "").Replace("\t", "").Replace("\r", "");
+                // Line breaks and tabs become spaces, so the pasted statement stays on one line
+                // with its words apart.
+                if (str != "") str = str.Replace("\r", "").Replace("\n", " ").Replace("\t", " ");
                 R6_PageListManage.data_Sql.Value = str;
             }
             else if ((int)mItem.Tag == 2)
@@ -191,9 +191,8 @@ namespace R_6
                 string str = "";
                 IDataObject dato = Clipboard.GetDataObject();
                 if (dato.GetDataPresent(typeof(string))) str = (string)dato.GetData(typeof(string));
-                // The paste applies the same stripping of whitespace and line breaks as the SQL
-                // paste.
-                if (str != "") str = str.Replace("\n", "").Replace(" ", "").Replace("\t", "").Replace("\r", "");
+                // The paste turns line breaks and tabs into spaces, as the SQL paste does.
+                if (str != "") str = str.Replace("\r", "").Replace("\n", " ").Replace("\t", " ");
                 R6_ControlValueBox.Controls_Set[(int)controlType].Controls["fontInput_3"].Text = str;
             }
         }

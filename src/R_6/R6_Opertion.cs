@@ -112,6 +112,8 @@ namespace R_6
         public static void Set_ControlSelectState(int _select)
         {
             Definition.Page_Face Element = Definition.Pages[Definition.Pcurrent];
+            // A page with no elements has nothing to draw.
+            if (Element.PageElements.Count == 0) return;
             Element.PageElements[Element.Current_Num].Control_Image = R6_DrawObject.LinBox(
                 Element.PageElements[Element.Current_Num].Region.Width,
                 Element.PageElements[Element.Current_Num].Region.Height,
@@ -435,10 +437,9 @@ namespace R_6
             else
             {
                 Element.Record_Num++;
-                // Insert takes an index into option_Records, which holds every page's records,
-                // while Record_Num counts only this page's records. With more than one page in the
-                // list the two indexes can differ.
-                Definition.option_Records.Insert(Element.Record_Num, record);
+                // option_Records holds every page's records, while Record_Num counts only this
+                // page's, so the record goes in right after this page's record at the cursor.
+                Definition.option_Records.Insert(Definition.option_Records.IndexOf(OR[Element.Record_Num - 1]) + 1, record);
             }
             R6_ToolBar.Set_MenuState();
             //菜单设置状态
@@ -743,9 +744,9 @@ namespace R_6
             Definition.Copy_Page.TabName = Definition.Pages[Definition.Pcurrent].TabName;
             Definition.Copy_Page.Pcode_Type = Definition.Pages[Definition.Pcurrent].Pcode_Type;
             Definition.Copy_Page.Record_Num = 0;
-            // This assigns the array itself, not a copy, so the source page, the copy buffer and
-            // every pasted page share one Record_Enable array.
-            Definition.Copy_Page.Record_Enable = Definition.Pages[Definition.Pcurrent].Record_Enable;
+            // The undo and redo flags are copied, so the source page and every pasted page keep
+            // their own.
+            Definition.Copy_Page.Record_Enable = (bool[])Definition.Pages[Definition.Pcurrent].Record_Enable.Clone();
             Definition.Copy_Page.Band_Objects.Clear();
             for (int i = 0; i < 3; i++)
             {
@@ -807,7 +808,7 @@ namespace R_6
 
             Element.Pcode_Type = Definition.Copy_Page.Pcode_Type;
             Element.Record_Num = 0;
-            Element.Record_Enable = Definition.Copy_Page.Record_Enable;
+            Element.Record_Enable = (bool[])Definition.Copy_Page.Record_Enable.Clone();
 
             R6_PaperTypeBox.Set_Paper();//设置纸张属性
             // Bands are updated in place. The new page already holds three bands from

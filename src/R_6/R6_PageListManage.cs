@@ -998,8 +998,9 @@ namespace R_6
             int y = Object_Box.Controls["MainItem_" + Definition.Pcurrent].Location.Y;
             int height = Object_Box.Controls["MainItem_" + Definition.Pcurrent].Height;
 
-            Object_Box.Controls.Remove(Object_Box.Controls["MainItem_" + Definition.Pcurrent]);
-            Object_Box.Controls.Remove(Object_Box.Controls["Spear_" + Definition.Pcurrent]);
+            // Disposing the page tree and its separator also takes them out of the list.
+            Object_Box.Controls["MainItem_" + Definition.Pcurrent].Dispose();
+            Object_Box.Controls["Spear_" + Definition.Pcurrent].Dispose();
 
             R6_Initialize.conextTab.DeleteItem(Definition.Pcurrent);
             // When the last page is removed, selection moves to the previous page. Otherwise

@@ -174,8 +174,8 @@ namespace R_6
 			ConextSpear cone_3=new ConextSpear();
 			cone_3.Put(Form_SetPage.form_panel,308,new Point(5,165),Direction.Landscape,""); 
 
-			// Handlers are added to the shared page menu on every call to Show, so a menu click
-			// after several openings runs MenuItem_Click once per opening.
+			// Handlers are added to the shared page menu on every call to Show and removed again
+			// when the dialog closes.
 			foreach(ToolStripMenuItem item in R6_InitializeAuxMenu.Page_Menu.Items)
 			{
 				item.Click+=new EventHandler(MenuItem_Click);
@@ -188,7 +188,7 @@ namespace R_6
 			if (type==1)						
 				locate=new Point(Definition.FormPoint.X+8,Definition.FormPoint.Y+Definition.FormSize.Height-470);		
 				
-			Form_SetPage.Create(FormStartPosition.Manual,new Size(318,206),locate,null,0,true,true,0.97,"FormDialog");		
+			Form_SetPage.Create(FormStartPosition.Manual,new Size(318,206),locate,FormSetPage_Close,0,true,true,0.97,"FormDialog");		
 		}
 
 		private void selectPage_Click(object sender, MouseEventArgs e )
@@ -197,6 +197,17 @@ namespace R_6
             R6_InitializeAuxMenu.Page_Menu.Show(label.PointToScreen(e.Location));
 		}
 			
+		/// <summary>
+		/// 关闭时移除纸型菜单事件
+		/// </summary>
+		private void FormSetPage_Close(object sender, FormClosedEventArgs e)
+		{
+			foreach(ToolStripMenuItem item in R6_InitializeAuxMenu.Page_Menu.Items)
+			{
+				item.Click-=new EventHandler(MenuItem_Click);
+			}
+		}
+
 		/// <summary>
 		/// 选择预设纸型
 		/// </summary>
@@ -270,13 +281,11 @@ namespace R_6
             if ((int)con.Tag == 0)
 			{
 				int x1=0,y1=0,x2=0,y2=0;
-				// If a margin box does not parse, that box and every box after it keep 0, and the
-				// margins are still written.
-				try{
-					x1 = int.Parse(textBoxes[3].Value);
-					y1 = int.Parse(textBoxes[4].Value);
-					x2 = int.Parse(textBoxes[5].Value);
-					y2 = int.Parse(textBoxes[6].Value);}catch{}
+				// A margin box that does not parse is written as 0; the other boxes keep their values.
+				int.TryParse(textBoxes[3].Value, out x1);
+				int.TryParse(textBoxes[4].Value, out y1);
+				int.TryParse(textBoxes[5].Value, out x2);
+				int.TryParse(textBoxes[6].Value, out y2);
 
 				Definition.Pages[Definition.Pcurrent].Paper_Margin[0]=x1;
 				Definition.Pages[Definition.Pcurrent].Paper_Margin[1]=y1;
@@ -303,6 +312,12 @@ namespace R_6
 							R6_Opertion.Delete_AllElement();
 						else
 						    return;
+						// The size in millimetres is laid out at 96 pixels an inch, as the presets
+						// are, with the same 13 + 126 added to the height as a portrait preset.
+						int[] custom=new int[]{int.Parse(textBoxes[1].Value),int.Parse(textBoxes[2].Value)};
+						Definition.Pages[Definition.Pcurrent].Paper_Type=0;
+						Definition.Pages[Definition.Pcurrent].Paper_Custom=custom;
+						Definition.Pages[Definition.Pcurrent].Paper_Area=new Size((int)Math.Round(custom[0]*96/25.4),(int)Math.Round(custom[1]*96/25.4)+13+126);
 					}
 				}
 				else 

@@ -50,6 +50,7 @@ namespace R_6
                 conextDrawText.DrawFontAwesome(exImg, solteLix.ConextFontAwesome.Type.ExclamationTriangle, 65, Color.Salmon, new Point(0, 0), false);
                 R6_MessageBox Messagebox = new R6_MessageBox();
                 int result = Messagebox.Show(new Size(310, 90), new Point(Definition.FormPoint.X + (Definition.FormSize.Width - 310) / 2, Definition.FormPoint.Y + (Definition.FormSize.Height - 90) / 2), exImg, new Point(10, 17), new Size(65, 65), "报表内容已改变，是否保存当前报表 ？", new Point(75, 35), Color.Black);
+                exImg.Dispose();
                 // A result of -1 cancels the open entirely.
                 if (result == -1)
                     return;

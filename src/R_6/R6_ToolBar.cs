@@ -318,7 +318,7 @@ namespace R_6
                     }
                     break;
                 case "DESIGN_PONINTER"://鼠标-取消选择组件
-                    if (menu_Item[1].menuEnable[(int)ctr.Tag])
+                    if (menu_Item[2].menuEnable[(int)ctr.Tag])
                     {
                         // Clearing the element type returns the design area to plain selection
                         // mode with the default cursor.
@@ -327,7 +327,7 @@ namespace R_6
                     }
                     break;
                 case "DESIGN_SHOWLINE"://显示标线
-                    if (menu_Item[1].menuEnable[(int)ctr.Tag])
+                    if (menu_Item[2].menuEnable[(int)ctr.Tag])
                     {
                         Definition.Designer_Line = !Definition.Designer_Line;//显示、取消标线
                         Definition.Pages[Definition.Pcurrent].panel_Design.Invalidate();//绘制上部标识线-每次移动组件时改变
@@ -724,6 +724,8 @@ namespace R_6
                     R6_PageListManage.Select_Pcode[i].CanClick = true;
                 }
                 R6_PageListManage.Set_Name.ReadOnly = false;
+                // The SQL box is editable again only on a page that has a data link.
+                R6_PageListManage.data_Sql.ReadOnly = Definition.Pages[Definition.Pcurrent].Link_Set.Link_Type == LinkType.None;
                 for (int i = 0; i < 8; i++)
                 {
                     R6_ControlValueBox.Controls_Set[i].Enabled = true;

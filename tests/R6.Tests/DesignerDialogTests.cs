@@ -83,6 +83,14 @@ namespace R6.Tests
             Assert.Equal("名称", text.Field_Text);
             Assert.Equal(FontStyle.Bold, text.Field_TextFontStyle);
 
+            // An empty font size applies nothing.
+            int size = text.Field_TextFontSize;
+            Strip(ControlType.Control_TextBox, "fontInput_1").Text = "";
+            Strip(ControlType.Control_TextBox, "communalInput_0").Text = "50";
+            Ui.Click(Ui.Find(R6_ControlValueBox.Controls_Set[0], c => c.Text == "[      应用设置 ]"));
+            Assert.Equal(size, text.Field_TextFontSize);
+            Assert.Equal(794, text.Region.Width);
+
             string png = Path.Combine(Path.GetTempPath(), Definition.Get_Guid() + ".png");
             new Bitmap(30, 20).Save(png);
             Ui.PlaceElement(ControlType.Control_Image, 100, 250);

@@ -1,5 +1,6 @@
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using R_6;
 using Xunit;
@@ -64,12 +65,22 @@ namespace R6.Tests
             }
             Assert.Single(Definition.Pages);
             Assert.False(R6_PageListManage.Menu_Item.menuEnable[3]);
+
+            // A page with no elements is copied and pasted too.
+            Ui.Click(info.Controls["PAGE_COPY"]);
+            Ui.Click(info.Controls["PAGE_PASTER"]);
+            Assert.Equal(2, Definition.Pages.Count);
+            Assert.Empty(Ui.Page.PageElements);
         }
 
         [Fact]
         public void MouseOnThePaperPlacesSelectsMovesAndResizesElementsInsideTheirBand()
         {
             Ui.NewReport();
+            // The pointer drops the chosen element kind on a page with no elements too.
+            Ui.ToolBar(2, "DESIGN_TEXTBOX");
+            Ui.ToolBar(2, "DESIGN_PONINTER");
+            Assert.Equal(ControlType.Coltrol_Null, Definition.Select_Elements);
             Ui.ToolBar(2, "DESIGN_TEXTBOX");
             Assert.Equal(ControlType.Control_TextBox, Definition.Select_Elements);
             Ui.Mouse("OnMouseDown", 100, 200);
@@ -189,6 +200,55 @@ namespace R6.Tests
 
             R6_Opertion.Delete_Element();
             Assert.Single(Ui.Page.PageElements);
+        }
+
+        /// <summary>
+        /// An edit after an undo, while another page has history of its own, is undone next.
+        /// </summary>
+        [Fact]
+        public void UndoAfterANewEditOnTheSecondPageReturnsToTheStateBeforeIt()
+        {
+            Ui.NewReport();
+            Ui.PlaceElement(ControlType.Control_TextBox, 100, 200);
+            Ui.PlaceElement(ControlType.Control_TextBox, 300, 200);
+            Ui.Click(R6_PageListManage.info.Controls["PAGE_NEW"]);
+            Ui.PlaceElement(ControlType.Control_TextBox, 100, 200);
+            Ui.PlaceElement(ControlType.Control_Shap, 300, 200);
+            R6_Opertion.Cancel_Record();
+            Ui.PlaceElement(ControlType.Control_Image, 400, 300);
+            Assert.Equal(2, Ui.Page.PageElements.Count);
+
+            R6_Opertion.Cancel_Record();
+            Assert.Equal(ControlType.Control_TextBox, Assert.Single(Ui.Page.PageElements).ControlType);
+        }
+
+        [Fact]
+        public void PasteFromTheSqlAndTextMenusKeepsTheWordsApart()
+        {
+            Ui.NewReport();
+            Ui.PlaceElement(ControlType.Control_TextBox, 100, 200);
+            Clipboard.SetText("SELECT name\r\nFROM goods");
+            R6_InitializeAuxMenu.Sql_Menu.Items.OfType<ToolStripMenuItem>().Single(i => (int)i.Tag == 1).PerformClick();
+            Assert.Equal("SELECT name FROM goods", R6_PageListManage.data_Sql.Value);
+            R6_InitializeAuxMenu.Text_Menu.Items.OfType<ToolStripMenuItem>().Single(i => (int)i.Tag == 1).PerformClick();
+            Assert.Equal("SELECT name FROM goods", R6_ControlValueBox.Controls_Set[0].Controls["fontInput_3"].Text);
+        }
+
+        [Fact]
+        public void CustomPaperSizeIsAppliedToThePage()
+        {
+            Ui.NewReport();
+            Ui.OnNextDialog(form =>
+            {
+                R6_InitializeAuxMenu.Page_Menu.Items.OfType<ToolStripMenuItem>().Single(i => (int)i.Tag == 0).PerformClick();
+                Ui.Find(form, c => c.Name == "Input_1").Text = "100";
+                Ui.Find(form, c => c.Name == "Input_2").Text = "150";
+                Ui.Click(Ui.Find(form, c => c.Text == "[      应用设置 ]"));
+            });
+            Ui.ToolBar(0, "FILE_SETPAPER");
+            Assert.Equal(0, Ui.Page.Paper_Type);
+            Assert.Equal(new[] { 100, 150 }, Ui.Page.Paper_Custom);
+            Assert.Equal(new Size(378, 706), Ui.Page.Paper_Area);
         }
 
         [Fact]
