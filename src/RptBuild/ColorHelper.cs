@@ -328,7 +328,7 @@ namespace RptBuild
                 fS = 0f;
             else if (0f < fL && fL < 0.5)
                 fS = (max - min) / (fL * 2);
-            else if (fL > 0.5)
+            else if (fL >= 0.5)
                 fS = (max - min) / (2 - 2 * fL);
 
             return new ColorHSL((int)fH, (int)(fS * 255), (int)(fL * 255));

@@ -41,10 +41,9 @@ namespace solteLix
         private PanelEx TabBox;
         private List<panelContent> panelContents = new List<panelContent>();
         /// <summary>
-        /// Static, so every ConextTabControl instance shares this list of tab widths and names;
-        /// TabControl_Return on any instance clears it for all of them.
+        /// This instance's tab widths and names.
         /// </summary>
-        private static List<Itempoint> itempoints = new List<Itempoint>();
+        private List<Itempoint> itempoints = new List<Itempoint>();
         private DraggableObject draggableObject = new Draggable(new Rectangle(), null);
         private bool Is_Dragging = false ;
         private Point mark_mouse = new Point(0, 0);
@@ -334,7 +333,8 @@ namespace solteLix
             {
                 mark_mouse = e.Location;
                 draggableObject.Setimage = getControl_Image(control_);
-                draggableObject.Region = new Rectangle(0, 0, TabBox.Width, TabBox.Height);
+                // The image starts where the tab is, so a release without a move drops it in place.
+                draggableObject.Region = new Rectangle(control_.Parent.Location.X, 0, TabBox.Width, TabBox.Height);
 
                 Bitmap image = new Bitmap(TabBox.Width, TabBox.Height);
                 TabBox.DrawToBitmap(image, TabBox.ClientRectangle);
@@ -394,7 +394,7 @@ namespace solteLix
                     }
                     if (draggableObject.Region.X < 1)
                     {
-                        if (!(selectIndex == (int)item.Controls[0].Tag))
+                        if (selectIndex != 0)
                         {
                             ItemSwap(selectIndex, 0);
                         }
@@ -404,7 +404,7 @@ namespace solteLix
                     if (draggableObject.Region.X > TabBox.Controls["Title"].Controls["Item_" + (itempoints.Count - 1).ToString()].Location.X + 
                         TabBox.Controls["Title"].Controls["Item_" + (itempoints.Count - 1).ToString()].Width)
                     {
-                        if (!(selectIndex == (int)item.Controls[0].Tag))
+                        if (selectIndex != (int)TabBox.Controls["Title"].Controls["Item_" + (itempoints.Count - 1).ToString()].Controls[0].Tag)
                         {
                             ItemSwap(selectIndex, (int)TabBox.Controls["Title"].Controls["Item_" + (itempoints.Count - 1).ToString()].Controls[0].Tag);
                         }
@@ -506,7 +506,7 @@ namespace solteLix
                 a += itempoints[b].width + 2;
             }
 
-            selectIndex = (swap1 == selectIndex) ? swap2 : swap1;
+            selectIndex = (swap1 == selectIndex) ? swap2 : (swap2 == selectIndex ? swap1 : selectIndex);
 
             Arrangement();
 

@@ -16,5 +16,11 @@ namespace R6.Tests
             Assert.InRange(back.G, 116, 124);
             Assert.InRange(back.B, 36, 44);
         }
+
+        [Fact]
+        public void PureRedIsFullySaturatedInHsl()
+        {
+            Assert.Equal(255, ColorHelper.RgbToHsl(new ColorHelper.ColorRGB(255, 0, 0)).S);
+        }
     }
 }

@@ -31,6 +31,28 @@ namespace R6.Tests
         }
 
         /// <summary>
+        /// A second tab control beside the designer's keeps its own tabs, and a swap of two other
+        /// tabs leaves its selection where it was.
+        /// </summary>
+        [Fact]
+        public void ASecondTabControlSwapsItsOwnTabsAndKeepsItsSelection()
+        {
+            Ui.NewReport();
+            ConextTabControl other = new ConextTabControl();
+            foreach (string name in new[] { "a", "b", "c" }) other.AddItem(name);
+            Panel host = new Panel { Size = new Size(300, 200) };
+            other.Put(host, new Size(300, 200), new Point(0, 0), (s, e) => { }, (s, e) => { }, (s, e) => { });
+            other.setSelect(2);
+
+            other.ItemSwap(0, 1);
+
+            Assert.Equal(2, other.selectIndex);
+            Assert.Equal("b", Ui.Find(host, c => c.Name == "Item_0").Text.Trim());
+            Ui.Click(R6_PageListManage.info.Controls["PAGE_NEW"]);
+            Assert.Equal(2, R6_Initialize.conextTab.getQuantity());
+        }
+
+        /// <summary>
         /// The designer's page tabs: its handlers select the page and delete it after asking.
         /// </summary>
         [Fact]
