@@ -274,6 +274,15 @@ namespace R_6
                         }
                     }
                 }
+                // With each field read as 1, the parser refuses unbalanced parentheses and
+                // operators that follow one another.
+                try { new System.Data.DataTable().Compute(System.Text.RegularExpressions.Regex.Replace(_expression, @"[^+\-*/()\s.\d]+", "1"), null); }
+                catch (System.Data.SyntaxErrorException)
+                {
+                    TooltipTool.ShowTooltip(conextTextBtn[0].label, ToolTips_Test, "字段运算表达式格式错误！", 2000);
+                    return false;
+                }
+                catch { }
                 TooltipTool.ShowTooltip(conextTextBtn[0].label, ToolTips_Test, "字段运算表达式正确！", 2000);
             }
             // Also returns true when the expression is empty.

@@ -95,9 +95,9 @@ namespace R_6
             // cell counts that cell. For example, X=37 gives 3, and X=0 gives 0.
             px = (int)Math.Ceiling((double)e.X / 18);
             // The count is capped to match the 10 by 8 grid drawn in TabBox_Paint.
-            px = px > 10 ? 10 : px;
+            px = px > 10 ? 10 : (px < 0 ? 0 : px);
             py = (int)Math.Ceiling((double)e.Y / 18);
-            py = py > 8 ? 8 : py;
+            py = py > 8 ? 8 : (py < 0 ? 0 : py);
             Point_Label.Word = "行数：" + px.ToString() + "    列数：" + py.ToString();
             cont.Invalidate();
         }
@@ -108,9 +108,9 @@ namespace R_6
             {
                 // This is the same mapping as on mouse down, applied while dragging.
                 px = (int)Math.Ceiling((double)e.X / 18);
-                px = px > 10 ? 10 : px;
+                px = px > 10 ? 10 : (px < 0 ? 0 : px);
                 py = (int)Math.Ceiling((double)e.Y / 18);
-                py = py > 8 ? 8 : py;
+                py = py > 8 ? 8 : (py < 0 ? 0 : py);
                 Point_Label.Word = "行数：" + px.ToString() + "    列数：" + py.ToString();
                 cont.Invalidate();
             }
@@ -126,6 +126,7 @@ namespace R_6
                     e.Graphics.DrawRectangle(pen, new Rectangle(row * 18, cols * 18, 15, 15));
                 }
             }
+            pen.Dispose();
             pen = new Pen(Color.Salmon, 1);
             // The selected px by py block is then redrawn in salmon over the grey grid.
             for (int row = 0; row < px; row++)
@@ -135,6 +136,7 @@ namespace R_6
                     e.Graphics.DrawRectangle(pen, new Rectangle(row * 18, cols * 18, 15, 15));
                 }
             }
+            pen.Dispose();
         }
 
         private void Accept_Click(object sender, EventArgs e)
@@ -146,6 +148,7 @@ namespace R_6
                 // still closes.
                 if (px == 0 || py == 0)
                 {
+                    Form_InsertTable.Form_Close();
                     return;
                 }
                 // The existing selection is cleared before any new boxes are added.

@@ -171,6 +171,8 @@ namespace R_6
                     // The text 1D mode has no icon, so the icon inputs and the open button are
                     // cleared and locked.
                     Bitmap bit = Barcode.DrawBarcode(TextBoxes[0].Value, code_options.none, Color.Black);
+                    // A QR preview lies in BackgroundImage, so it is cleared under the bars.
+                    Pic_BarCode.BackgroundImage = null;
                     Pic_BarCode.Image = bit;
 
                     Open_Button.setEnable = false;
@@ -207,6 +209,7 @@ namespace R_6
                 {
                     Bitmap bit1 = new Bitmap(Pic_BarCode.Width, Pic_BarCode.Height);
                     bit1 = Barcode.DrawBarcode(txt, code_options.none, Color.Black);
+                    Pic_BarCode.BackgroundImage = null;
                     Pic_BarCode.Image = bit1;
                 }
                 if (CheckBox[3]._Select)
@@ -272,11 +275,12 @@ namespace R_6
             if ((int)labBtn.Tag == 0)
             {
                 // Apply is ignored, and the dialog stays open, when there is neither code text nor
-                // a field. It is also ignored when an icon path has no height, or when a field
-                // mode is selected without a field.
+                // a field. It is also ignored when an icon path has no height, when a field mode
+                // is selected without a field, or when no mode is selected.
                 if (string.IsNullOrEmpty(TextBoxes[0].Value) && string.IsNullOrEmpty(TextBoxes[3].Value)) return;
                 if (!string.IsNullOrEmpty(TextBoxes[1].Value) && string.IsNullOrEmpty(TextBoxes[2].Value)) return;
                 if ((CheckBox[2]._Select || CheckBox[3]._Select) && string.IsNullOrEmpty(TextBoxes[3].Value)) return;
+                if (!CheckBox[0]._Select && !CheckBox[1]._Select && !CheckBox[2]._Select && !CheckBox[3]._Select) return;
 
                 for (int i = 0; i < 4; i++)
                 {
@@ -362,7 +366,9 @@ namespace R_6
                         // TextBoxes[1] is drawn at the size from get_IconSize, with a border width
                         // of 6 and the quiet zone included. If the icon cannot be loaded it is
                         // null, and the code is drawn without one.
-                        Pic_BarCode.BackgroundImage = qrCode.GetGraphic(20, obj_color, System.Drawing.Color.White, GetIconBitmap(TextBoxes[1].Value), get_IconSize(), 6, true);
+                        // The icon is released once the code is drawn.
+                        using (Bitmap icon = GetIconBitmap(TextBoxes[1].Value))
+                            Pic_BarCode.BackgroundImage = qrCode.GetGraphic(20, obj_color, System.Drawing.Color.White, icon, get_IconSize(), 6, true);
                         Pic_BarCode.Size = new Size(Pic_BarCode.Width, Pic_BarCode.Height);
                         Pic_BarCode.SizeMode = PictureBoxSizeMode.CenterImage;
                     }

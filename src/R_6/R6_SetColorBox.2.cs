@@ -69,7 +69,7 @@ namespace R_6
                     ColorHelper.ColorRGB _RGB = ColorHelper.HsvToRgb(model1);
                     Color color = Color.FromArgb(255, _RGB.R, _RGB.G, _RGB.B);
 
-                    g.DrawLine(new Pen(color, 1), i, 0, i, 150);
+                    using (Pen pen = new Pen(color, 1)) g.DrawLine(pen, i, 0, i, 150);
                 }
 
                 g.Save();
@@ -106,7 +106,7 @@ namespace R_6
                     ColorHelper.ColorRGB _RGB = ColorHelper.HsvToRgb(model1);
                     Color color = Color.FromArgb(255, _RGB.R, _RGB.G, _RGB.B);
 
-                    graphics.DrawLine(new Pen(color, 1), 0, j, 20, j);
+                    using (Pen pen = new Pen(color, 1)) graphics.DrawLine(pen, 0, j, 20, j);
                 }
 
                 graphics.Save();

@@ -42,6 +42,7 @@ namespace R_6
             // Pad_Box sits at Y 0 inside Panel_Pad and both use this handler, so one Y marks the
             // same row in either control.
             g.DrawLine(_Pen, new Point(0, pad_point.Y), new Point(29, pad_point.Y));
+            _Pen.Dispose();
         }
         private void PanelPad_MouseMove(object sender, MouseEventArgs e)
         {
@@ -85,6 +86,7 @@ namespace R_6
             Pen _Pen = new Pen(Color.Gray, 1);
             g.DrawLine(_Pen, new Point(0, line_point.Y), new Point(200, line_point.Y));
             g.DrawLine(_Pen, new Point(line_point.X, 0), new Point(line_point.X, 150));
+            _Pen.Dispose();
         }
         /// <summary>
         /// type 0 samples the 200x150 hue field at (x, y). Any other type samples column 10 of the
@@ -133,7 +135,7 @@ namespace R_6
                         ColorHelper.ColorRGB _RGB = ColorHelper.HsvToRgb(model2);
                         Color color = Color.FromArgb(255, _RGB.R, _RGB.G, _RGB.B);
 
-                        graphics.DrawLine(new Pen(color, 1), 0, j, 20, j);
+                        using (Pen pen = new Pen(color, 1)) graphics.DrawLine(pen, 0, j, 20, j);
                     }
 
                     graphics.Save();

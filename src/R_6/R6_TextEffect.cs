@@ -121,6 +121,7 @@ namespace R_6
                     i++;
                 }
                 g.DrawString(draw_String, font, bs1, x, y);
+                g.Dispose(); font.Dispose();
             }
             if (type == 1)
             {
@@ -143,6 +144,7 @@ namespace R_6
                 g.DrawString(draw_String, font, bs, 0, -baseline);
                 g.Restore(gs);
                 g.DrawString(draw_String, font, bs1, 0, -baseline);
+                g.Dispose(); font.Dispose();
             }
             if (type == 2)
             {
@@ -161,6 +163,7 @@ namespace R_6
                 g.DrawString(draw_String, font1, sb, new PointF(0, 30));
                 g.ResetTransform();
                 g.DrawString(draw_String, font1, sb1, new PointF(0, 30));
+                g.Dispose(); font1.Dispose(); m1.Dispose(); sb.Dispose(); sb1.Dispose();
             }
         }
     }
